@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ButtonNode : MonoBehaviour {
+
+	UnityEngine.UI.Button uiButton;
+
+	void Awake() {
+		uiButton = GetComponent<UnityEngine.UI.Button> ();
+		// Subscribes to a static event and never unsubscribes.
+		ColorManager.onColorUpdated += changeColor;
+	}
+
+	void changeColor(Color _color) {
+		UnityEngine.UI.ColorBlock buttonColors = uiButton.colors;
+		buttonColors.highlightedColor = _color;
+		buttonColors.normalColor = _color;
+		uiButton.colors = buttonColors;
+	}
+}
