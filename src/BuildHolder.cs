@@ -130,6 +130,7 @@ public class BuildHolder : MonoBehaviour {
 			}
 			saveFile+="\n";
 		}
+		File.WriteAllText(Application.dataPath + "/Resources/Levels/" + levelName + ".txt", saveFile);
 		saved = true;
 	}
 

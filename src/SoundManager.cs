@@ -33,3 +33,16 @@ public class SoundManager : MonoBehaviour {
             uiAudio.PlayOneShot(SoundPool[_sndID], 0.5f);
     }
 }
+
+public static class SOUND {
+    public const int COIN = 1;
+    public const int TIMER = 10;
+}
+
+public static class UISOUND {
+    public const int POPUP_1 = 14;
+    public const int POPUP_2 = 17;
+    public const int CONGRATULATIONS = 18;
+    public const int EMPTYCLICK = 19;
+    public const int BUTTON_5 = 20;
+}
