@@ -21,6 +21,7 @@ public static class Host {
 	}
 
 	public static void Start(string scene) {
+		focused = null;
 		Scenes.Register();
 		Engine.LoadScene(scene);
 		Engine.Frame();
@@ -167,7 +168,7 @@ public static class Host {
 			Console.WriteLine(string.Format("{0}: \"{1}\" (alpha {2:0.00})", m.name.Replace("(Clone)", ""), m.text, m.color.a));
 		}
 		Player player = GameManager.Instance.currentLevel.player;
-		if (player && player.gameObject.activeInHierarchy) {
+		if (player && all<GameMenu>().Any()) {
 			Console.WriteLine("Player at {0}, velocity {1}, gravity {2}, time scale {3:0.###}", player.transform.position, player.GetComponent<Rigidbody>().velocity, Physics.gravity, Time.timeScale);
 		}
 		foreach (IGrouping<float, GUI.Control> row in GUI.controls.GroupBy(k => k.rect.y)) {

@@ -439,6 +439,7 @@ public static class Scenes {
 		list.Colored = pink;
 		button("ListBack", list.gameObject, 0, -320, "Back", list, "BackButtonPressed");
 		popups.scoreListPopup = list;
+		scores.HighScoreList = list;
 		popups.quitGamePopup = ui("QuitGamePopup", holder, 640, 360).transform;
 		text("QuitText", popups.quitGamePopup.gameObject, 0, 100, "Quit the game?");
 		button("Quit", popups.quitGamePopup.gameObject, -100, 0, "Quit", mainMenu, "ExitGameBtn");

@@ -28,7 +28,7 @@ namespace UnityEngine
 		/// <summary>Scene builders by name, as Application.LoadLevel finds them.</summary>
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static string loadedScene { get; private set; }
-		public static bool quit { get; internal set; }
+		public static bool quit;
 		public const float frameTime = 1 / 60f;
 
 		/// <summary>
