@@ -170,6 +170,7 @@ public static class Host {
 		Player player = GameManager.Instance.currentLevel.player;
 		if (player && all<GameMenu>().Any()) {
 			Console.WriteLine("Player at {0}, velocity {1}, gravity {2}, time scale {3:0.###}", player.transform.position, player.GetComponent<Rigidbody>().velocity, Physics.gravity, Time.timeScale);
+			Console.WriteLine("Camera at {0}, turned {1:0.#} degrees", Camera.main.transform.position, Camera.main.transform.rotation.eulerAngles.z);
 		}
 		foreach (IGrouping<float, GUI.Control> row in GUI.controls.GroupBy(k => k.rect.y)) {
 			Console.WriteLine(string.Join("  ", row.Select(k => k.kind == "Label" || k.kind == "Box" ? k.text : "[" + k.text + "]")));

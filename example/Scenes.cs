@@ -251,7 +251,7 @@ public static class Scenes {
 		mainMenu.uiManager = uiManager;
 		HorizontalScrollSnap pages = ui<HorizontalScrollSnap>("Pages", mainMenu.gameObject, 0, 0);
 		pages.screensContainer = rect(pages.gameObject);
-		pages.pageWidth = 1280;
+		pages.pageWidth = 2000;
 		mainMenu.scrollMenus = pages;
 		string[] navs = { "Play", "Shop", "Options" };
 		mainMenu.LightNavTexts = new GameObject[3];
@@ -300,7 +300,7 @@ public static class Scenes {
 		}
 		play.LevelSelector = selector;
 
-		ShopMenu shop = ui<ShopMenu>("ShopPage", pages.gameObject, 1280, 0);
+		ShopMenu shop = ui<ShopMenu>("ShopPage", pages.gameObject, 2000, 0);
 		shop.uiManager = uiManager;
 		shop.ShopButtonColor = Color.white;
 		shop.ShopButtonSelectedColor = pink;
@@ -320,7 +320,7 @@ public static class Scenes {
 		shop.ShopScreens = new[] { rect(colorShop.gameObject) };
 		shop.colorShop = colorShop;
 
-		OptionsMenu options = ui<OptionsMenu>("OptionsPage", pages.gameObject, 2560, 0);
+		OptionsMenu options = ui<OptionsMenu>("OptionsPage", pages.gameObject, 4000, 0);
 		options.uiManager = uiManager;
 		options.StageNrColor = Color.white;
 		options.StageNrSelectedColor = pink;
