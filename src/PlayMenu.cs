@@ -222,6 +222,7 @@ public class PlayMenu : MonoBehaviour
 
         // Kept so StartLevel can reload the same level.
         currentLevel = _number;
+        LevelMenu.Setup(currentStage + 1, _number + 1, StageList.List[currentStage].Levels[_number]);
 
         gameManager.LoadLevelFromStage(currentStage, _number);
 
