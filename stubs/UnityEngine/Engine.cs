@@ -88,7 +88,6 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.deltaTime = frameTime * Time.timeScale;
-			Time.time += Time.deltaTime;
 			List<MonoBehaviour> behaviours = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour b in behaviours) {
 				if (runs(b) && !b.started) {
@@ -263,7 +262,6 @@ namespace UnityEngine
 	{
 		/// <summary>The frame's time times timeScale.</summary>
 		public static float deltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
 	}

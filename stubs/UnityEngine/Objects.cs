@@ -20,12 +20,6 @@ namespace UnityEngine
 
 		public override string ToString() => name;
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			Transform t = original is GameObject g ? g.transform : ((Component)(Object)original).transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
-
 		/// <summary>
 		/// Copies the original's whole hierarchy with its components' public and [SerializeField]
 		/// fields; references into the original point into the copy.
@@ -210,7 +204,6 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
