@@ -358,6 +358,7 @@ public static class Scenes {
 		levelMenu.StageText = text("StageLabel", levelMenu.gameObject, 120, 680, "");
 		levelMenu.StageMessage = text("StageMessage", levelMenu.gameObject, 120, 640, "");
 		play.LevelMenu = levelMenu;
+		game.levelMenu = levelMenu;
 		Timer timer = ui<Timer>("Timer", game.gameObject, 0, 0);
 		timer.UIText = text("Time", timer.gameObject, 640, 680, "");
 		timer.UIText.gameObject.AddComponent<MonoSpacing>().spacing = 50;

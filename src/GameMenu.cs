@@ -19,6 +19,7 @@ namespace MelteRio {
 		public UnityEngine.UI.Text blastPointsText;
 		public UnityEngine.UI.Text timeText;
 		public GameObject nextButton;
+		public LevelMenu levelMenu;
 
 		GameManager gameManager = GameManager.Instance;
 
@@ -85,6 +86,7 @@ namespace MelteRio {
 			if(hasNextLevel()) {
 				gameManager.soundManager.PlayUISound(UISOUND.BUTTON_5);
 				gameManager.LoadNextLevelFromStage();
+				levelMenu.Setup(gameManager.currentStageNumber + 1, gameManager.currentLevelNumber + 1, gameManager.stageList[gameManager.currentStageNumber].Levels[gameManager.currentLevelNumber]);
 				Reset();
 			}
 		}

@@ -173,7 +173,6 @@ public class HighScoreButton : MonoBehaviour {
 			return;
 		}
 
-		string gameTime_str = gameTime.ToString ();
 		bool newHighscore = false;
 		bool onList = false;
 		// Rank is 1-based and counts entries before the first one that matches this device.
@@ -189,7 +188,7 @@ public class HighScoreButton : MonoBehaviour {
 					// the integer game time, e.g. "12.345" becomes "12345".
 					string score_gameTime = score.time.Replace (".", string.Empty);
 					score_gameTime = score_gameTime.Replace (",", string.Empty);
-					if(score_gameTime.Equals (gameTime_str) == true) {
+					if(int.Parse (score_gameTime) == gameTime) {
 						newHighscore = true;
 					}
 				}
