@@ -64,7 +64,7 @@ public static class Host {
 				click(name, index);
 				break;
 			case "type":
-				string text = line.Trim().Substring(4).Trim();
+				string text = new string(line.TrimStart().Skip(5).ToArray());
 				if (focused) {
 					focused.text = text;
 					Click c = focused.GetComponent<Click>();
