@@ -379,7 +379,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Save()
+		static void save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(file, JsonSerializer.Serialize(prefs));
@@ -388,27 +388,24 @@ namespace UnityEngine
 		static void set(string key, string value)
 		{
 			prefs[key] = value;
-			Save();
+			save();
 		}
 
-		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out string v) ? v : defaultValue;
 		public static int GetInt(string key, int defaultValue = 0) => int.TryParse(GetString(key), out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => float.TryParse(GetString(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
 		public static void SetString(string key, string value) => set(key, value);
 		public static void SetInt(string key, int value) => set(key, value.ToString());
-		public static void SetFloat(string key, float value) => set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 		public static void DeleteKey(string key)
 		{
 			prefs.Remove(key);
-			Save();
+			save();
 		}
 
 		public static void DeleteAll()
 		{
 			prefs.Clear();
-			Save();
+			save();
 		}
 	}
 
