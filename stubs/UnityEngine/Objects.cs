@@ -69,7 +69,7 @@ namespace UnityEngine
 			for (Type t = source.GetType(); t != null && t != typeof(Object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-					if (serialized && !f.IsInitOnly && !f.IsNotSerialized && isSerializable(f.FieldType)) {
+					if (serialized && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && isSerializable(f.FieldType)) {
 						f.SetValue(copy, copyValue(f.GetValue(source), map));
 					}
 				}
