@@ -19,7 +19,7 @@ public static class Scenes {
 	public const string Main = "Main";
 
 	/// <summary>Block ids 1 to 35, as the builder's palette numbers them.</summary>
-	public static readonly string[] blockNames = { "Block", "Slope", "Slope", "Slope", "Slope", "StartBlock", "StartBlock", "StartBlock", "StartBlock",
+	static readonly string[] blockNames = { "Block", "Slope", "Slope", "Slope", "Slope", "StartBlock", "StartBlock", "StartBlock", "StartBlock",
 		"Finish", "Finish", "Finish", "Finish", "BlastPoint", "JumpPad", "JumpPad", "JumpPad", "JumpPad", "JumpSlope", "JumpSlope", "JumpSlope", "JumpSlope",
 		"GravityBlock", "CrackedBlock", "Spike", "Spike", "Spike", "Spike", "LevelName", "StartTutorial", "TouchTutorial", "JumpTutorial", "FinishTutorial",
 		"TiltTutorial", "GravityTutorial" };
