@@ -95,20 +95,11 @@ namespace UnityEngine
 					call(b, "Start");
 				}
 			}
-			foreach (string callback in new[] { "FixedUpdate", "Update" }) {
-				foreach (MonoBehaviour b in behaviours) {
-					if (runs(b) && b.started) {
-						call(b, callback);
-					}
-				}
-			}
+			each(behaviours, "FixedUpdate");
+			each(behaviours, "Update");
 			stepRoutines(false);
 			GUI.controls.Clear();
-			foreach (MonoBehaviour b in behaviours) {
-				if (runs(b) && b.started) {
-					call(b, "OnGUI");
-				}
-			}
+			each(behaviours, "OnGUI");
 			stepRoutines(true);
 			foreach (Object o in destroyQueue.ToList()) {
 				destroy(o);
@@ -119,6 +110,15 @@ namespace UnityEngine
 				string scene = pendingScene;
 				pendingScene = null;
 				LoadScene(scene);
+			}
+		}
+
+		static void each(List<MonoBehaviour> behaviours, string callback)
+		{
+			foreach (MonoBehaviour b in behaviours) {
+				if (runs(b) && b.started) {
+					call(b, callback);
+				}
 			}
 		}
 

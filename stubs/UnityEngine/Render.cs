@@ -81,9 +81,11 @@ namespace UnityEngine
 		static Vector2 offset;
 		static Rect focused;
 
+		static Rect onScreen(Rect r) => new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height);
+
 		static Rect place(string kind, Rect r, string text)
 		{
-			Rect screen = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height);
+			Rect screen = onScreen(r);
 			controls.Add(new Control { kind = kind, text = text, rect = screen });
 			return screen;
 		}
@@ -104,7 +106,7 @@ namespace UnityEngine
 
 		public static string TextField(Rect position, string text, int maxLength)
 		{
-			Rect screen = new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height);
+			Rect screen = onScreen(position);
 			if (clicked(screen)) {
 				focused = screen;
 			}
