@@ -81,6 +81,9 @@ public static class Host {
 			case "tilt":
 				Input.acceleration = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), 0, 0);
 				break;
+			case "axis":
+				Input.axes[string.Join(" ", words.Skip(1).SkipLast(1))] = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
+				break;
 			case "key":
 				Input.keysDown.Add(Enum.Parse<KeyCode>(words[1], true));
 				break;
@@ -93,7 +96,7 @@ public static class Host {
 				touch(name, index, words[0] == "hit");
 				break;
 			default:
-				Console.WriteLine("commands: wait S, click NAME [N], type TEXT, press, release, tilt X, key NAME, mouse X Y [right], hit NAME [N], leave NAME [N], show");
+				Console.WriteLine("commands: wait S, click NAME [N], type TEXT, press, release, tilt X, axis NAME X, key NAME, mouse X Y [right], hit NAME [N], leave NAME [N], show");
 				return;
 			}
 		} catch (Exception e) {

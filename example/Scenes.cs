@@ -463,6 +463,9 @@ public static class Scenes {
 		uiManager.GameMenu = game;
 		uiManager.SplashScreen = splash;
 		uiManager.PopupMenu = popups;
+		// ReplaceText runs in edit mode: Unity swapped the fonts in the scene as it was edited, and
+		// saved them, before any menu was closed or copied.
+		canvas.SendMessage("Start");
 	}
 
 	static void builder() {

@@ -58,6 +58,7 @@ public abstract class Game : IDisposable {
 		Time.timeScale = 1;
 		Engine.quit = false;
 		Input.acceleration = Vector3.zero;
+		Input.axes.Clear();
 		GUI.typed = null;
 		Host.Start(scene);
 	}

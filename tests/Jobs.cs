@@ -225,6 +225,8 @@ public class Jobs : Game {
 		Run("click Exit", "wait 1");
 		Assert.Equal("Level Builder", Engine.loadedScene);
 		Assert.Contains("  .  6 14 10  .", Screen());
+		Run("mouse 45 529");
+		Assert.Contains("selected: 6:StartBlock", Screen());
 	}
 
 	[Fact]
@@ -237,6 +239,7 @@ public class Jobs : Game {
 		Assert.Equal(60, title.fontSize);
 		Run("click Tap", "wait 3", "click Level1", "wait 2");
 		Assert.Contains("3 0 . 0 0 0", Screen());
+		Assert.Equal("Rounded", GameObject.Find("StageLabel").GetComponent<Text>().font.name);
 	}
 
 	[Fact]

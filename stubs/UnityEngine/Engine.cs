@@ -98,7 +98,7 @@ namespace UnityEngine
 			each(behaviours, "FixedUpdate");
 			each(behaviours, "Update");
 			stepRoutines(false);
-			GUI.controls.Clear();
+			GUI.NewPass();
 			each(behaviours, "OnGUI");
 			stepRoutines(true);
 			foreach (Object o in destroyQueue.ToList()) {
@@ -278,7 +278,10 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) => mouseButtons[button];
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-		public static float GetAxis(string axisName) => 0;
+		/// <summary>Each axis the host has set, held until it sets it again.</summary>
+		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
 	}
 
 	public static class Screen

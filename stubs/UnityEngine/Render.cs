@@ -92,6 +92,14 @@ namespace UnityEngine
 
 		static bool clicked(Rect screen) => Input.GetMouseButton(0) && screen.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
 
+		/// <summary>Each OnGUI pass starts with no controls and no group open.</summary>
+		internal static void NewPass()
+		{
+			controls.Clear();
+			groups.Clear();
+			offset = new Vector2();
+		}
+
 		public static void BeginGroup(Rect position)
 		{
 			groups.Push(offset);
