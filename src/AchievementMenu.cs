@@ -23,7 +23,7 @@ public class AchievementMenu : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Vector3.Distance (achievement.localPosition, achievementGotoPosition) > 0.005) {
-			achievement.localPosition = Vector3.Lerp(achievement.localPosition, achievementGotoPosition, (Time.deltaTime/Time.timeScale) * 10);
+			achievement.localPosition = Vector3.Lerp(achievement.localPosition, achievementGotoPosition, Time.unscaledDeltaTime * 10);
 		}
 
 		if (opened) {

@@ -30,10 +30,10 @@ public class BuildCamera : MonoBehaviour{
 	// Update is called once per frame
 	void Update () {
 
-		// Clicks only paint when the cursor is between one sixth and five sixths of the screen
-		// width. This keeps clicks on the side panels from also painting cells behind them. The
-		// left panel is a fifth of the width, so its rightmost strip still lets clicks through.
-		if ( Input.mousePosition.x > Screen.width/6 &&
+		// Clicks only paint when the cursor is between one fifth and five sixths of the screen
+		// width, the widths of the left and right panels. This keeps clicks on the side panels
+		// from also painting cells behind them.
+		if ( Input.mousePosition.x > Screen.width/5 &&
 		    Input.mousePosition.x < Screen.width - Screen.width/6 ) {
 			if( Input.GetMouseButton(0) || Input.GetMouseButton(1)){
 				RaycastHit hit;
@@ -277,8 +277,9 @@ public class BuildCamera : MonoBehaviour{
 			BuildHolder.saved = false;
 		}
 		GUI.Label (new Rect (Screen.width * 0.02f, Screen.height * 0.45f, Screen.width * 0.06f, Screen.height * 0.03f),"Gold");
-		// Medal thresholds keep digits only. Unlike the timer, changing them does not clear the
-		// saved flag.
+		// Medal thresholds keep digits only. As with the timer, changing them clears the saved
+		// flag.
+		string medals = BuildHolder.goldBlocks + "," + BuildHolder.silverBlocks + "," + BuildHolder.bronzeBlocks;
 		BuildHolder.goldBlocks = GUI.TextField (new Rect (Screen.width * 0.06f, Screen.height * 0.45f, Screen.width * 0.02f, Screen.height * 0.03f), BuildHolder.goldBlocks, 30);
 		BuildHolder.goldBlocks = System.Text.RegularExpressions.Regex.Replace(BuildHolder.goldBlocks, "[^0-9]", "");
 		GUI.Label (new Rect (Screen.width * 0.02f, Screen.height * 0.48f, Screen.width * 0.06f, Screen.height * 0.03f),"Silver");
@@ -287,6 +288,9 @@ public class BuildCamera : MonoBehaviour{
 		GUI.Label (new Rect (Screen.width * 0.02f, Screen.height * 0.51f, Screen.width * 0.06f, Screen.height * 0.03f),"Bronze");
 		BuildHolder.bronzeBlocks = GUI.TextField (new Rect (Screen.width * 0.06f, Screen.height * 0.51f, Screen.width * 0.02f, Screen.height * 0.03f), BuildHolder.bronzeBlocks, 30);
 		BuildHolder.bronzeBlocks = System.Text.RegularExpressions.Regex.Replace(BuildHolder.bronzeBlocks, "[^0-9]", "");
+		if (medals != BuildHolder.goldBlocks + "," + BuildHolder.silverBlocks + "," + BuildHolder.bronzeBlocks) {
+			BuildHolder.saved = false;
+		}
 
 		if (GUI.Button(new Rect (Screen.width*0.02f,Screen.height*0.60f,Screen.width*0.13f,Screen.height*0.05f),"Clear Level") ) {
 			buildHolder.SendMessage("clearLevel");

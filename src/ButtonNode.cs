@@ -6,8 +6,12 @@ public class ButtonNode : MonoBehaviour {
 
 	void Awake() {
 		uiButton = GetComponent<UnityEngine.UI.Button> ();
-		// Subscribes to a static event and never unsubscribes.
+		// Subscribes to a static event; OnDestroy unsubscribes.
 		ColorManager.onColorUpdated += changeColor;
+	}
+
+	void OnDestroy() {
+		ColorManager.onColorUpdated -= changeColor;
 	}
 
 	void changeColor(Color _color) {

@@ -77,6 +77,10 @@ public class ColorManager : MonoBehaviour {
 		lastColor = gameColor;
 	}
 
+	void OnDestroy () {
+		onColorUpdated -= updateMaterial;
+	}
+
 	void updateMaterial (Color _color) {
 		gameMaterial.color = _color;
 		uiMaterial.color = _color;

@@ -17,6 +17,10 @@ public class ColorShopButton : MonoBehaviour {
         ColorManager.onColorUpdated += onGameColorsUpdates;
     }
 
+    void OnDestroy() {
+        ColorManager.onColorUpdated -= onGameColorsUpdates;
+    }
+
     void onGameColorsUpdates(Color _gameColor) {
         if(gameColor != null)
             UpdateButton(gameColor);

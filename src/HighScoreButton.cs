@@ -50,21 +50,21 @@ public class HighScoreButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Timings divide deltaTime by timeScale so the popout animates at real-time speed while
-		// the game is slowed; a timeScale of zero would make the step infinite.
+		// Timings use unscaled time so the popout animates at real-time speed while the game is
+		// slowed or stopped.
 		if (popoutShowing) {
 				
 			if(Vector3.Distance(Popout.localPosition, popoutStartPosition) > 0.1) {
-				Popout.localPosition = Vector3.Lerp(Popout.localPosition, popoutStartPosition, Time.deltaTime / Time.timeScale * 10);
+				Popout.localPosition = Vector3.Lerp(Popout.localPosition, popoutStartPosition, Time.unscaledDeltaTime * 10);
 			} 
 
-			loadingImg.transform.Rotate(Vector3.back * 500 * (Time.deltaTime / Time.timeScale));
+			loadingImg.transform.Rotate(Vector3.back * 500 * Time.unscaledDeltaTime);
 
 		} else {
 			// Once the popout reaches the hidden position, it shows the outcome exactly once,
 			// guarded by the hidden flag.
 			if(Vector3.Distance(Popout.localPosition, popoutHidePosition) > 0.1) {
-				Popout.localPosition = Vector3.MoveTowards(Popout.localPosition, popoutHidePosition, Time.deltaTime / Time.timeScale * 200);
+				Popout.localPosition = Vector3.MoveTowards(Popout.localPosition, popoutHidePosition, Time.unscaledDeltaTime * 200);
 			} else if (!hidden) {
 				// Setting this sends the popout back in, so the result text becomes visible until
 				// delayedHide clears it.
@@ -74,7 +74,8 @@ public class HighScoreButton : MonoBehaviour {
 
 				if(buttonEnabled) {
 
-					if(this.gameManager.currentLevel.finished) {
+					// The plain post plays this cue in its own branch below.
+					if(this.gameManager.currentLevel.finished && newHighScore) {
 						this.gameManager.soundManager.PlayUISound(UISOUND.POPUP_2, 0.1f);
 					}
 					if(newHighScore) {

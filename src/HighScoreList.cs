@@ -138,6 +138,10 @@ public class HighScoreList : MonoBehaviour {
 		UpdateList ();
 	}
 
+	void OnDestroy() {
+		ColorManager.onColorUpdated -= colorUpdated;
+	}
+
 	void colorUpdated(Color _color) {
 		Colored = _color;
 		scoreBars [0].GetComponent<UnityEngine.UI.Image> ().color = _color;

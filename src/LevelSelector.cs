@@ -8,6 +8,10 @@ public class LevelSelector : MonoBehaviour {
 		ColorManager.onColorUpdated += colorUpdated;
 	}
 
+	void OnDestroy() {
+		ColorManager.onColorUpdated -= colorUpdated;
+	}
+
 	private void colorUpdated(Color _color)
 	{
 		// Copies the first button's colours, so every button ends up with that one ColorBlock and

@@ -94,6 +94,11 @@ public class OptionsMenu : MonoBehaviour
         }  
 	}
 
+    void OnDestroy()
+    {
+        ColorManager.onColorUpdated -= colorUpdated;
+    }
+
     void colorUpdated(Color _color)
     {
 		StageNrSelectedColor = _color;

@@ -129,6 +129,11 @@ public class PlayMenu : MonoBehaviour
         return result;
     }
 
+    void OnDestroy()
+    {
+        ColorManager.onColorUpdated -= colorUpdated;
+    }
+
     void colorUpdated(Color _color)
     {
         StageNrSelectedColor = _color;

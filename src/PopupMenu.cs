@@ -71,9 +71,8 @@ public class PopupMenu : MonoBehaviour
     {
         if (Vector3.Distance(Holder.localPosition, Vector3.zero) > 0.005f)
         {
-            // Dividing by timeScale cancels its effect on deltaTime, so the ease keeps real-time
-            // speed.
-            Holder.localPosition = Vector3.Lerp(Holder.localPosition, Vector3.zero, 10 * Time.deltaTime / Time.timeScale);
+            // Unscaled time keeps the ease at real-time speed, even while time is stopped.
+            Holder.localPosition = Vector3.Lerp(Holder.localPosition, Vector3.zero, 10 * Time.unscaledDeltaTime);
         }
     }
 

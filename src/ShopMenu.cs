@@ -110,6 +110,11 @@ public class ShopMenu : MonoBehaviour
         }  
 	}
 
+    void OnDestroy()
+    {
+        ColorManager.onColorUpdated -= colorUpdated;
+    }
+
     void colorUpdated(Color _color)
     {
 		ShopButtonSelectedColor = _color;

@@ -37,6 +37,7 @@ public class SplashScreen : MonoBehaviour
         uiManager.SplashScreenTouched();
 
         splashFader.FadeIn();
+		splashFader.FadeInCompleted -= fadedIn;
 		splashFader.FadeInCompleted += fadedIn;
 
         gameManager.soundManager.PlayUISound(15, 0.5f);

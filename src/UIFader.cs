@@ -52,7 +52,7 @@ public class UIFader : MonoBehaviour, ICanvasRaycastFilter {
                 // Lerp with a per-frame factor closes a fixed share of the gap each frame. At
                 // speed 5 and 60 fps, about 8% is closed per frame, so the color never lands
                 // exactly on the target.
-                FadeImage.color = Color.Lerp(FadeImage.color, FadeColor, (Time.deltaTime / Time.timeScale) * FadeInSpeed);
+                FadeImage.color = Color.Lerp(FadeImage.color, FadeColor, Time.unscaledDeltaTime * FadeInSpeed);
             }
             else
             {
@@ -70,7 +70,7 @@ public class UIFader : MonoBehaviour, ICanvasRaycastFilter {
         } else if(fadingOut) {
             if (IgnoreTimeScale)
             {
-                FadeImage.color = Color.Lerp(FadeImage.color, ResetColor, (Time.deltaTime / Time.timeScale) * FadeOutSpeed);
+                FadeImage.color = Color.Lerp(FadeImage.color, ResetColor, Time.unscaledDeltaTime * FadeOutSpeed);
             }
             else
             {

@@ -81,6 +81,9 @@ public abstract class Game : IDisposable {
 
 	protected string Screen() => Run("show");
 
+	/// <summary>The platform hides or shows the game, with the message it sends.</summary>
+	protected static void Shown(bool shown) => Engine.Send(GameObject.Find("UIManager").GetComponent<UIManager>().SplashScreen.gameObject, "OnHideUnity", shown);
+
 	protected static string Pref(string key) => PlayerPrefs.GetString(key, null);
 
 	/// <summary>Main scene with online set up, tapped through to the main menu.</summary>

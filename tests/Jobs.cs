@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,7 +10,11 @@ public class Jobs : Game {
 	[Fact]
 	public void SplashTapOpensOnlinePopupOnFirstRunElseMainMenuAndBackKeyQuits() {
 		Start();
-		Run("click Tap", "wait 3");
+		Run("click Tap", "wait 2.1");
+		Shown(false);
+		Run("wait 0.5");
+		Shown(true);
+		Run("wait 1");
 		Assert.Contains("Post your scores online?", Screen());
 		Saved(("OnlineSetup", 1));
 		Start();
@@ -158,7 +163,13 @@ public class Jobs : Game {
 
 	[Fact]
 	public void NewStageBannerSlidesInOnceAndHides() {
-		ToMenu(("Stars_0_0", 3), ("Stars_0_1", 3));
+		Saved(("OnlineSetup", 1), ("Stars_0_0", 3), ("Stars_0_1", 3));
+		Start();
+		Run("click Tap", "wait 1.2");
+		Shown(false);
+		Run("wait 0.5");
+		Shown(true);
+		Run("wait 0.5");
 		Assert.Contains("New stage unlocked!", Screen());
 		Run("wait 3");
 		Assert.DoesNotContain("New stage unlocked!", Screen());
@@ -224,9 +235,12 @@ public class Jobs : Game {
 		Assert.Contains("Level complete!", Screen());
 		Run("click Exit", "wait 1");
 		Assert.Equal("Level Builder", Engine.loadedScene);
+		Assert.Null(typeof(ColorManager).GetField("onColorUpdated", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 		Assert.Contains("  .  6 14 10  .", Screen());
 		Run("mouse 45 529");
 		Assert.Contains("selected: 6:StartBlock", Screen());
+		Run("axis Horizontal 1", "wait 0.0833", "axis Horizontal 0", "mouse 240 150", "mouse 360 150");
+		Assert.Contains("  .  6  6 10  .", Screen());
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects) {
 				g.destroyed = true;
-				g.components.ForEach(c => c.destroyed = true);
+				g.components.ForEach(gone);
 			}
 			objects.Clear();
 			routines.Clear();
@@ -87,6 +87,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			frame++;
+			Time.unscaledDeltaTime = frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			List<MonoBehaviour> behaviours = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour b in behaviours) {
@@ -130,7 +131,7 @@ namespace UnityEngine
 		{
 			GameObject g = o as GameObject;
 			if (g == null) {
-				o.destroyed = true;
+				gone(o);
 				return;
 			}
 			foreach (Transform child in g.transform) {
@@ -138,8 +139,17 @@ namespace UnityEngine
 			}
 			g.transform.SetParent(null, false);
 			g.destroyed = true;
-			g.components.ForEach(c => c.destroyed = true);
+			g.components.ForEach(gone);
 			objects.Remove(g);
+		}
+
+		/// <summary>Marks a component destroyed; a behaviour that woke gets its OnDestroy once, as in Unity.</summary>
+		static void gone(Object c)
+		{
+			if (c is MonoBehaviour b && b.awoken && !b.destroyed) {
+				call(b, "OnDestroy");
+			}
+			c.destroyed = true;
 		}
 
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -262,7 +272,19 @@ namespace UnityEngine
 	{
 		/// <summary>The frame's time times timeScale.</summary>
 		public static float deltaTime { get; internal set; }
-		public static float timeScale = 1;
+		public static float unscaledDeltaTime { get; internal set; }
+		static float scale = 1;
+		/// <summary>Kept from 0 to 100, as in the engine: any other value, NaN too, is refused with an error.</summary>
+		public static float timeScale {
+			get { return scale; }
+			set {
+				if (value >= 0 && value <= 100) {
+					scale = value;
+				} else {
+					Debug.LogError("Time.timeScale must be from 0 to 100, not " + value);
+				}
+			}
+		}
 		public static float fixedDeltaTime = 0.02f;
 	}
 

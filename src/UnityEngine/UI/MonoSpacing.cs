@@ -6,10 +6,11 @@ namespace UnityEngine.UI
 
     /// <summary>
     /// Shifts each character quad right by spacing * fontSize / 100 times its index within its
-    /// line. Example: spacing 10 and fontSize 40 give 4 units per step, so the third character of a
-    /// line moves 8 units.
+    /// line, then shifts the line back by the alignment's share of its growth. Example: spacing 10
+    /// and fontSize 40 give 4 units per step, so on a left-aligned line the third character moves
+    /// 8 units.
     /// </summary>
-    [AddComponentMenu("UI/Effects/Letter Spacing", 14)]
+    [AddComponentMenu("UI/Effects/Mono Spacing", 14)]
     public class MonoSpacing : BaseVertexEffect
     {
         [SerializeField]
@@ -98,9 +99,9 @@ namespace UnityEngine.UI
                     var vert3 = verts[quadVertBottomLeftIndex];
                     var vert4 = verts[quadVertBottomRightIndex];
 
-                    // The offset grows with the index, so the first character of a line never
-                    // moves.
-                    currentChar = Vector3.right * (unitSpacing * charIndex);
+                    // The offset grows with the index, so the first character of a left-aligned
+                    // line never moves.
+                    currentChar = Vector3.right * (unitSpacing * charIndex - unitSpacing * (substr.Length - 1) * textPaddingX);
                     vert1.position += currentChar;
                     vert2.position += currentChar;
                     vert3.position += currentChar;
