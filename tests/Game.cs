@@ -81,8 +81,13 @@ public abstract class Game : IDisposable {
 
 	protected string Screen() => Run("show");
 
-	/// <summary>The platform hides or shows the game, with the message it sends.</summary>
-	protected static void Shown(bool shown) => Engine.Send(GameObject.Find("UIManager").GetComponent<UIManager>().SplashScreen.gameObject, "OnHideUnity", shown);
+	/// <summary>The platform hides the game for that long, then shows it, with the messages it sends.</summary>
+	protected void Hidden(string seconds) {
+		GameObject splash = GameObject.Find("UIManager").GetComponent<UIManager>().SplashScreen.gameObject;
+		Engine.Send(splash, "OnHideUnity", false);
+		Run("wait " + seconds);
+		Engine.Send(splash, "OnHideUnity", true);
+	}
 
 	protected static string Pref(string key) => PlayerPrefs.GetString(key, null);
 

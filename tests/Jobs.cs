@@ -11,9 +11,7 @@ public class Jobs : Game {
 	public void SplashTapOpensOnlinePopupOnFirstRunElseMainMenuAndBackKeyQuits() {
 		Start();
 		Run("click Tap", "wait 2.1");
-		Shown(false);
-		Run("wait 0.5");
-		Shown(true);
+		Hidden("0.5");
 		Run("wait 1");
 		Assert.Contains("Post your scores online?", Screen());
 		Saved(("OnlineSetup", 1));
@@ -166,9 +164,7 @@ public class Jobs : Game {
 		Saved(("OnlineSetup", 1), ("Stars_0_0", 3), ("Stars_0_1", 3));
 		Start();
 		Run("click Tap", "wait 1.2");
-		Shown(false);
-		Run("wait 0.5");
-		Shown(true);
+		Hidden("0.5");
 		Run("wait 0.5");
 		Assert.Contains("New stage unlocked!", Screen());
 		Run("wait 3");
