@@ -57,7 +57,7 @@ public class BuildHolder : MonoBehaviour {
 		for (int i = 0; i < levelHeight; i++) {
 			for (int j = 0; j < levelLength; j++) {
 				level[i,j] = 0; 
-				Transform blockCatcher = Instantiate (clickCatcher, new Vector3(j,levelHeight - i, 1), Quaternion.identity) as Transform;
+				Transform blockCatcher = Instantiate (clickCatcher, new Vector3(j,levelHeight - i, 1), Quaternion.identity);
 				blockCatcher.parent = gameObject.transform;
 				blockCatcher.name = "grid: " + j + "," + i;
 			}
@@ -97,7 +97,7 @@ public class BuildHolder : MonoBehaviour {
 			Destroy(gridCatcher.transform.GetChild(0).gameObject);
 		}
 		if (type > 0 ) {
-			Transform blockCatcher = Instantiate (objects[type - 1], Vector3.zero , Quaternion.Euler(new Vector3(-90,0,0))) as Transform;
+			Transform blockCatcher = Instantiate (objects[type - 1], Vector3.zero , Quaternion.Euler(new Vector3(-90,0,0)));
 			blockCatcher.parent = gridCatcher.transform;
 			blockCatcher.localPosition = new Vector3(0,0, -1f);
 			blockCatcher.transform.Rotate(new Vector3(0, objectRotations[type - 1]));
@@ -110,7 +110,7 @@ public class BuildHolder : MonoBehaviour {
 			Destroy(blockCamera.transform.GetChild(0).gameObject);
 		}
 		if (_objectNum > 0) {
-			Transform blockCatcher = Instantiate (objects[_objectNum - 1], Vector3.zero, Quaternion.Euler(new Vector3(-90,0,0))) as Transform;
+			Transform blockCatcher = Instantiate (objects[_objectNum - 1], Vector3.zero, Quaternion.Euler(new Vector3(-90,0,0)));
 			blockCatcher.parent = blockCamera.transform;
 			blockCatcher.localPosition = new Vector3(0,0, 1f);
 			blockCatcher.transform.Rotate(new Vector3(0, objectRotations[_objectNum - 1]));

@@ -28,7 +28,7 @@ public class HighScoreList : MonoBehaviour {
 
 		// Instantiate scorebars
 		for (int i = 0; i < 100; ++i) {
-			Transform _ScoreBarObj = Instantiate(ScoreBar.transform, ScoreBar.transform.position, ScoreBar.transform.rotation) as Transform;
+			Transform _ScoreBarObj = Instantiate(ScoreBar.transform, ScoreBar.transform.position, ScoreBar.transform.rotation);
 			_ScoreBarObj.SetParent(ScoreBar.transform.parent);
 			_ScoreBarObj.localScale = Vector3.one;
 			_ScoreBarObj.localPosition = Vector3.down * (ScoreBarDistance * i);

@@ -128,7 +128,7 @@ public class LevelLoader : MonoBehaviour {
 				if(lvlObj > 0) {
 					// Rows run top to bottom and columns left to right, centred on totalLength;
 					// cell value n uses objects[n - 1], and 0 means empty.
-					Transform t = (Transform)Instantiate(objects[lvlObj - 1], new Vector3(-loadedLevel.GetLength(1)/ 2f + y + totalLength, loadedLevel.GetLength(0)/ 2f - x, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+					Transform t = Instantiate(objects[lvlObj - 1], new Vector3(-loadedLevel.GetLength(1)/ 2f + y + totalLength, loadedLevel.GetLength(0)/ 2f - x, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
 					int rot = objectRotations[lvlObj - 1];
 					t.transform.Rotate(new Vector3(0, rot));
 					t.parent = staticHolder.transform;
@@ -146,7 +146,7 @@ public class LevelLoader : MonoBehaviour {
 			int x = Random.Range(-10, levelWidth + 10);;
 			int y = Random.Range(-10, levelHeight  + 10);
 			int z = Random.Range(10,50);
-			Transform t = (Transform)Instantiate(objects[0], new Vector3(x, y, z), Quaternion.Euler(new Vector3(-90, 0, 0)));
+			Transform t = Instantiate(objects[0], new Vector3(x, y, z), Quaternion.Euler(new Vector3(-90, 0, 0)));
 			t.parent = RandomBgHolder.transform;
 			t.gameObject.SetActive(true);
 		}

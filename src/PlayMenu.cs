@@ -156,7 +156,7 @@ public class PlayMenu : MonoBehaviour
         Vector3 pos = Vector3.zero;
         foreach (StageList.Stage stage in StageList.List)
 		{
-            tempBtn = (RectTransform)Instantiate(StageBtnPrefab, Vector3.zero, StageBtnSpawn.rotation);
+            tempBtn = Instantiate(StageBtnPrefab, Vector3.zero, StageBtnSpawn.rotation);
 			tempBtn.transform.SetParent(StageContainer);
             // Button i sits at y = -26 - offset * i.
             pos = Vector3.down * 26;

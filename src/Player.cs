@@ -115,7 +115,7 @@ public class Player : MonoBehaviour {
 				jumpEnabled = false;
 				// A wall jump pushes a quarter of jumpForce away from the wall plus a full jump
 				// against gravity.
-				GetComponent<Rigidbody>().velocity = jumpAngle * jumpForce / 4 + Vector3.up * jumpForce * (float)levelManager.gravityScale;
+				GetComponent<Rigidbody>().velocity = jumpAngle * jumpForce / 4 + Vector3.up * jumpForce * levelManager.gravityScale;
 			}
 		}
 	}

@@ -7,7 +7,7 @@ public class StartBlock : MonoBehaviour {
 
     void Awake() {
         Transform playerTransform;
-        playerTransform = Instantiate(player, transform.position, transform.rotation) as Transform;
+        playerTransform = Instantiate(player, transform.position, transform.rotation);
         playerTransform.transform.Rotate(new Vector3(90, 0, 0));
     }
 
