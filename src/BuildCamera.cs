@@ -37,7 +37,6 @@ public class BuildCamera : MonoBehaviour{
 		    Input.mousePosition.x < Screen.width - Screen.width/6 ) {
 			if( Input.GetMouseButton(0) || Input.GetMouseButton(1)){
 				RaycastHit hit;
-				hit = new RaycastHit();
 				Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
 				// The raycast only finds objects with colliders, so a grid cell without one can
 				// never be painted.

@@ -53,8 +53,7 @@ public class CameraScript : MonoBehaviour {
         }
 
 
-        Vector3 polConvert = gravityPole.transform.rotation.eulerAngles;
-        float zRotation = polConvert.z;
+        float zRotation = gravityPole.transform.rotation.eulerAngles.z;
 
         if (zRotation > 180) {
             zRotation = zRotation - 360;

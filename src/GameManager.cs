@@ -11,8 +11,7 @@ using System.Collections.Generic;
 	/// Protected, so the only ways to get an instance are Instance and Reset.
 	/// </summary>
 	protected GameManager() {
-		Object[] loadedLevelAssets;
-		loadedLevelAssets = Resources.LoadAll("Levels");
+		Object[] loadedLevelAssets = Resources.LoadAll("Levels");
 		// Every asset under Resources/Levels is cast to TextAsset; any other asset type there
 		// throws an InvalidCastException.
 		foreach (TextAsset levelObject in loadedLevelAssets) {

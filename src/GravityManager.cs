@@ -19,8 +19,7 @@ public class GravityManager : MonoBehaviour {
 		transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, zRot);
 		// The gravity scale flips the direction; at 0 gravity is zero whatever the tilt.
 		Vector3 gravity = new Vector3(0, -gravityMultiplier * levelManager.gravityScale, 0);
-		Vector3 result = transform.rotation * gravity;
 
-		Physics.gravity = result;
+		Physics.gravity = transform.rotation * gravity;
 	}
 }

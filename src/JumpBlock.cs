@@ -11,24 +11,22 @@ public class JumpBlock : MonoBehaviour {
             if (other.gameObject.tag == "Player") {
                 levelManager.player.enterJumpTrigger();
             }
-            Rigidbody rigget;
-            rigget = other.GetComponent<Rigidbody>();
-            Vector3 force;
-            force = transform.up * 20;
+            Rigidbody rigidbody = other.GetComponent<Rigidbody>();
+            Vector3 force = transform.up * 20;
 
             gameManager.soundManager.PlaySound(13, 0.25f);
             gameManager.soundManager.PlaySound(4, 0.1f);
 
             if (Mathf.Round(force.x * 100) / 100 == 0) {
-                force.x = rigget.velocity.x;
+                force.x = rigidbody.velocity.x;
             }
             if (Mathf.Round(force.y * 100) / 100 == 0) {
-                force.y = rigget.velocity.y;
+                force.y = rigidbody.velocity.y;
             }
             if (Mathf.Round(force.z * 100) / 100 == 0) {
-                force.z = rigget.velocity.z;
+                force.z = rigidbody.velocity.z;
             }
-            rigget.velocity = force;
+            rigidbody.velocity = force;
             jumpPad.transform.localPosition = new Vector3(padStartPos.x, padStartPos.y + 0.4f, padStartPos.z);
         }
     }

@@ -6,8 +6,7 @@ public class StartBlock : MonoBehaviour {
     private GameManager gameManager = GameManager.Instance;
 
     void Awake() {
-        Transform playerTransform;
-        playerTransform = Instantiate(player, transform.position, transform.rotation);
+        Transform playerTransform = Instantiate(player, transform.position, transform.rotation);
         playerTransform.transform.Rotate(new Vector3(90, 0, 0));
     }
 
