@@ -63,12 +63,12 @@ public class BuildCamera : MonoBehaviour{
 				}
 			}
 		}
-		Vector3 lastPos = Vector3.zero;
+		Vector3 pan = Vector3.zero;
 		// Pan speed grows with the orthographic size, so panning covers the same share of the
 		// screen at any zoom. For example, a full axis at size 20 moves 0.5 units per frame.
-		lastPos.x = Input.GetAxis ("Horizontal") * GetComponent<Camera>().orthographicSize /40 ;
-		lastPos.y = Input.GetAxis ("Vertical") * GetComponent<Camera>().orthographicSize /40 ;
-		transform.Translate (lastPos);
+		pan.x = Input.GetAxis ("Horizontal") * GetComponent<Camera>().orthographicSize /40 ;
+		pan.y = Input.GetAxis ("Vertical") * GetComponent<Camera>().orthographicSize /40 ;
+		transform.Translate (pan);
 		// Scrolling up gives a positive axis value, which shrinks the size and zooms in. The clamp
 		// below keeps the size between 4 and 25.
 		GetComponent<Camera>().orthographicSize -= Input.GetAxis ("Mouse ScrollWheel") * 5;

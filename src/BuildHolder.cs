@@ -64,18 +64,18 @@ public class BuildHolder : MonoBehaviour {
 		}
 		
 		//Set camera to center
-		float lheight = levelLength / 2;
-		float lwidth = levelHeight / 2;
+		float centerX = levelLength / 2;
+		float centerY = levelHeight / 2;
 		//Find center of level
 		if(levelLength % 2 == 0) {
-			lheight-=0.5f;
+			centerX-=0.5f;
 		} 
 		if(levelHeight % 2 == 0) {
-			lwidth+=0.5f;
+			centerY+=0.5f;
 		} else {
-			lwidth++;
+			centerY++;
 		}
-		Vector3 camPos = new Vector3(lheight, lwidth, -50);
+		Vector3 camPos = new Vector3(centerX, centerY, -50);
 		//Set size of camera for larger levels
 		Camera.main.GetComponent<Camera>().orthographicSize = levelHeight / 2 + 2;
 		Camera.main.transform.position = camPos;
@@ -97,10 +97,10 @@ public class BuildHolder : MonoBehaviour {
 			Destroy(gridCatcher.transform.GetChild(0).gameObject);
 		}
 		if (type > 0 ) {
-			Transform blockCatcher = Instantiate (objects[type - 1], Vector3.zero , Quaternion.Euler(new Vector3(-90,0,0)));
-			blockCatcher.parent = gridCatcher.transform;
-			blockCatcher.localPosition = new Vector3(0,0, -1f);
-			blockCatcher.transform.Rotate(new Vector3(0, objectRotations[type - 1]));
+			Transform block = Instantiate (objects[type - 1], Vector3.zero , Quaternion.Euler(new Vector3(-90,0,0)));
+			block.parent = gridCatcher.transform;
+			block.localPosition = new Vector3(0,0, -1f);
+			block.transform.Rotate(new Vector3(0, objectRotations[type - 1]));
 		}
 		saved = false;
 	}
@@ -110,10 +110,10 @@ public class BuildHolder : MonoBehaviour {
 			Destroy(blockCamera.transform.GetChild(0).gameObject);
 		}
 		if (_objectNum > 0) {
-			Transform blockCatcher = Instantiate (objects[_objectNum - 1], Vector3.zero, Quaternion.Euler(new Vector3(-90,0,0)));
-			blockCatcher.parent = blockCamera.transform;
-			blockCatcher.localPosition = new Vector3(0,0, 1f);
-			blockCatcher.transform.Rotate(new Vector3(0, objectRotations[_objectNum - 1]));
+			Transform block = Instantiate (objects[_objectNum - 1], Vector3.zero, Quaternion.Euler(new Vector3(-90,0,0)));
+			block.parent = blockCamera.transform;
+			block.localPosition = new Vector3(0,0, 1f);
+			block.transform.Rotate(new Vector3(0, objectRotations[_objectNum - 1]));
 		}
 	}
 

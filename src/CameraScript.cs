@@ -69,8 +69,8 @@ public class CameraScript : MonoBehaviour {
             zRotation = -zRotation;
         }
 
-        Vector3 convertPole = new Vector3(0, 0, zRotation / 5 + flip);
+        Vector3 cameraAngles = new Vector3(0, 0, zRotation / 5 + flip);
 
-        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(convertPole), Time.deltaTime * 5);
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(cameraAngles), Time.deltaTime * 5);
     }
 }

@@ -122,13 +122,13 @@ public class LevelLoader : MonoBehaviour {
 		levelBounds.transform.position = new Vector3(-0.5f + totalLength, 0.5f, 0);
 		levelBounds.transform.localScale = new Vector3(loadedLevel.GetLength(1) + 7, loadedLevel.GetLength(0) + 7, 5);
 		print("level width: " + totalLength);
-		for (int x = 0; x < loadedLevel.GetLength(0); x++) {
-			for (int y = 0; y < loadedLevel.GetLength(1); y++) {
-				int lvlObj = loadedLevel[x, y];
+		for (int row = 0; row < loadedLevel.GetLength(0); row++) {
+			for (int column = 0; column < loadedLevel.GetLength(1); column++) {
+				int lvlObj = loadedLevel[row, column];
 				if(lvlObj > 0) {
 					// Rows run top to bottom and columns left to right, centred on totalLength;
 					// cell value n uses objects[n - 1], and 0 means empty.
-					Transform t = Instantiate(objects[lvlObj - 1], new Vector3(-loadedLevel.GetLength(1)/ 2f + y + totalLength, loadedLevel.GetLength(0)/ 2f - x, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+					Transform t = Instantiate(objects[lvlObj - 1], new Vector3(-loadedLevel.GetLength(1)/ 2f + column + totalLength, loadedLevel.GetLength(0)/ 2f - row, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
 					int rot = objectRotations[lvlObj - 1];
 					t.transform.Rotate(new Vector3(0, rot));
 					t.parent = staticHolder.transform;
@@ -173,12 +173,11 @@ public class LevelLoader : MonoBehaviour {
 
 			gameManager.currentLevel.registerTimeAndStars(time, bp_3star, bp_2star, bp_1star);
 
-			// The array is rows by columns, so index x is the row and y the column.
 			loadedLevel = new int[levelHeight, levelWidth];
 			int n = 6;
-			for (int  x= 0; x < levelHeight; x++) {
-				for (int y = 0; y < levelWidth; y++) {
-					loadedLevel[x, y] = int.Parse(levelData[n]);
+			for (int row = 0; row < levelHeight; row++) {
+				for (int column = 0; column < levelWidth; column++) {
+					loadedLevel[row, column] = int.Parse(levelData[n]);
 					n++;
 				}
 			}
