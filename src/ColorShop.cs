@@ -17,14 +17,14 @@ public class ColorShop : MonoBehaviour {
         buttons = new ColorShopButton[gameManager.colorManager.gameColors.Length];
 
         //Add Shop pane
-        RectTransform lvlBtnClone;
+        RectTransform shopBtnClone;
         int shopCnt = 0;
         foreach (ColorManager.GameColor color in gameManager.colorManager.gameColors) {
-            lvlBtnClone = (RectTransform) Instantiate(colorShopButtonPrefab, Vector3.zero, colorShopButtonPrefab.rotation);
-            lvlBtnClone.SetParent(container);
-            lvlBtnClone.transform.localScale = Vector3.one;
-            lvlBtnClone.transform.localPosition = Vector3.down * shopCnt * ShopButtonOffset;
-            buttons[shopCnt] = lvlBtnClone.GetComponent<ColorShopButton>();
+            shopBtnClone = (RectTransform) Instantiate(colorShopButtonPrefab, Vector3.zero, colorShopButtonPrefab.rotation);
+            shopBtnClone.SetParent(container);
+            shopBtnClone.transform.localScale = Vector3.one;
+            shopBtnClone.transform.localPosition = Vector3.down * shopCnt * ShopButtonOffset;
+            buttons[shopCnt] = shopBtnClone.GetComponent<ColorShopButton>();
             shopCnt++;
         }
         gameManager.saveData.onIAPUpdate += updateIAPs;

@@ -16,8 +16,8 @@ public class OptionsMenu : MonoBehaviour
     public Color StageNrColor;
     public Color StageNrSelectedColor;
 
-    private Vector3 levelSelectorStartPosition;
-    private int currentStage;
+    private Vector3 optionsContainerStartPosition;
+    private int currentScreen;
 	private bool selected = false;
     private bool animating = false;
 
@@ -27,12 +27,12 @@ public class OptionsMenu : MonoBehaviour
 	{
 		ColorManager.onColorUpdated += colorUpdated;
 		
-		levelSelectorStartPosition = OptionsContainer.transform.localPosition;
+		optionsContainerStartPosition = OptionsContainer.transform.localPosition;
 	}
 
     public void ResetStage()
     {
-        currentStage = 0;
+        currentScreen = 0;
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public class OptionsMenu : MonoBehaviour
     {
         if (selected)
         {
-            StageButtonClicked(currentStage);
+            StageButtonClicked(currentScreen);
         }
         OnlineOptions.Reset();
     }
@@ -56,11 +56,11 @@ public class OptionsMenu : MonoBehaviour
         // 600 units to the right.
         if (!animating && selected)
         {
-            targetPosition = levelSelectorStartPosition;
+            targetPosition = optionsContainerStartPosition;
         }
         else if (animating && selected)
         {
-            targetPosition = levelSelectorStartPosition;
+            targetPosition = optionsContainerStartPosition;
             targetPosition.x = targetPosition.x + 600;
 
             // The visible screen is swapped once the panel is within 300 of the right-hand target,
@@ -74,17 +74,17 @@ public class OptionsMenu : MonoBehaviour
                 {
                     OptionScreen.gameObject.SetActive(false);
                 }
-                OptionScreens[currentStage].gameObject.SetActive(true);
+                OptionScreens[currentScreen].gameObject.SetActive(true);
             }
         }
         else if (!selected)
         {
-            targetPosition = levelSelectorStartPosition;
+            targetPosition = optionsContainerStartPosition;
             targetPosition.x = targetPosition.x + 600;
         }
         else
         {
-            targetPosition = levelSelectorStartPosition;
+            targetPosition = optionsContainerStartPosition;
         }
         // The ease factor is 20 * deltaTime, about 0.33 of the gap per frame at 60 fps. Moves stop
         // under 0.005.
@@ -105,7 +105,7 @@ public class OptionsMenu : MonoBehaviour
 
 		if (selected)
 		{
-			Buttons[currentStage].color = _color;
+			Buttons[currentScreen].color = _color;
 		}
     }
 
@@ -119,13 +119,13 @@ public class OptionsMenu : MonoBehaviour
 
         // A different button, or any button while nothing is selected, selects. The same button
         // while selected deselects.
-        if (currentStage != _number || !selected)
+        if (currentScreen != _number || !selected)
         {
 			Buttons[_number].color = StageNrSelectedColor;
             
             // When the index is unchanged, its screen is shown at once. A new index waits for the
             // slide in Update.
-            if (currentStage == _number)
+            if (currentScreen == _number)
             {
                 foreach (RectTransform OptionScreen in OptionScreens)
                 {
@@ -143,7 +143,7 @@ public class OptionsMenu : MonoBehaviour
                 gameManager.soundManager.PlayUISound(7, 0.2f);
             }
 
-            currentStage = _number;
+            currentScreen = _number;
 
             animating = true;
 			selected = true;

@@ -64,10 +64,10 @@ public class Player : MonoBehaviour {
 
 	void OnCollisionEnter (Collision collision) {
 		// Impact speed 80 gives a volume of 1, clamped to 0.01 to 0.08.
-		float _velo = collision.relativeVelocity.magnitude / 80;
-		_velo = Mathf.Clamp(_velo, 0.01f, 0.08f);
+		float volume = collision.relativeVelocity.magnitude / 80;
+		volume = Mathf.Clamp(volume, 0.01f, 0.08f);
 		if(!inJumpPadTrigger) {
-			gameManager.soundManager.PlaySound(3, _velo);
+			gameManager.soundManager.PlaySound(3, volume);
 		}
 		checkJumpAngles(collision);
 

@@ -13,8 +13,8 @@ public class ToggleCamera : MonoBehaviour
     private void Start()
     {
         // True means inverted; the toggle shows the on sprite for it.
-        bool muted = gameManager.saveData.LoadInvertedCamera();
-        toggle.isOn = muted;
+        bool inverted = gameManager.saveData.LoadInvertedCamera();
+        toggle.isOn = inverted;
         setImage(toggle.isOn);
     }
 
@@ -23,17 +23,17 @@ public class ToggleCamera : MonoBehaviour
 
     }
 
-    public void Toggle(bool _muted)
+    public void Toggle(bool _inverted)
     {
 		// Saved on every change, so the next Start restores it.
-		gameManager.saveData.SaveInvertedCamera(_muted);
+		gameManager.saveData.SaveInvertedCamera(_inverted);
         gameManager.soundManager.PlayUISound(6);
-        setImage(_muted);
+        setImage(_inverted);
     }
 
-    private void setImage(bool _muted)
+    private void setImage(bool _inverted)
     {
-        if (_muted)
+        if (_inverted)
         {
             toggleImage.sprite = toggle_on;
         }

@@ -16,15 +16,15 @@ public class ToggleReset : MonoBehaviour
     /// <summary>
     /// The flag is shown only; its value is not acted on here.
     /// </summary>
-    public void Toggle(bool _muted)
+    public void Toggle(bool _isOn)
     {
         gameManager.soundManager.PlayUISound(6);
-        setImage(_muted);
+        setImage(_isOn);
     }
 
-    private void setImage(bool _muted)
+    private void setImage(bool _isOn)
     {
-        if (_muted)
+        if (_isOn)
         {
             toggleImage.sprite = toggle_on;
         }
