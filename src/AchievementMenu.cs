@@ -29,7 +29,7 @@ public class AchievementMenu : MonoBehaviour {
 		if (opened) {
 			// Adds a fixed 1/60 per frame rather than real time, so the three-second timeout
 			// assumes 60 frames per second.
-			openedTime += 0.016666668f;
+			openedTime += 1f / 60;
 			if(openedTime > 3)
 				HideAchievement();
 		}

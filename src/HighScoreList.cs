@@ -27,7 +27,7 @@ public class HighScoreList : MonoBehaviour {
 		deviceID = SystemInfo.deviceUniqueIdentifier;
 
 		// Instantiate scorebars
-		for (int i = 0; i < 100; ++i) {
+		for (int i = 0; i < scoreBars.Length; ++i) {
 			Transform _ScoreBarObj = Instantiate(ScoreBar.transform, ScoreBar.transform.position, ScoreBar.transform.rotation);
 			_ScoreBarObj.SetParent(ScoreBar.transform.parent);
 			_ScoreBarObj.localScale = Vector3.one;
@@ -74,7 +74,7 @@ public class HighScoreList : MonoBehaviour {
 
 		// The content height is never less than 100 rows, because the clamp takes 100 as its
 		// minimum.
-		Content.sizeDelta = new Vector2(Content.sizeDelta.x, ScoreBarDistance * Mathf.Clamp(_scores.Length, 100, Mathf.Infinity));
+		Content.sizeDelta = new Vector2(Content.sizeDelta.x, ScoreBarDistance * Mathf.Clamp(_scores.Length, scoreBars.Length, Mathf.Infinity));
 
 		if(_playerRank == -1) {
 			playerArrow.gameObject.SetActive(false);

@@ -143,7 +143,7 @@ public class LevelLoader : MonoBehaviour {
 		int levelHeight = 60;
 		int totalLength = levelWidth + levelHeight;
 		for(int i = 0; i < totalLength; i++) {
-			int x = Random.Range(-10, levelWidth + 10);;
+			int x = Random.Range(-10, levelWidth + 10);
 			int y = Random.Range(-10, levelHeight  + 10);
 			int z = Random.Range(10,50);
 			Transform t = Instantiate(objects[0], new Vector3(x, y, z), Quaternion.Euler(new Vector3(-90, 0, 0)));
